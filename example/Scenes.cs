@@ -15,7 +15,6 @@ public static class Scenes
     public static Setparam Form;
     public static SceneLoader Loader;
     public static GameObject Bob;
-    public static FinalePendulum Pendulum;
     public static PendulumLine Rope;
     public static SPH[] Spawners;
     public static GameObject Floor;
@@ -45,11 +44,11 @@ public static class Scenes
 
     static void BuildSimulation()
     {
-        Pendulum = new GameObject("Pivot").AddComponent<FinalePendulum>();
+        FinalePendulum pendulum = new GameObject("Pivot").AddComponent<FinalePendulum>();
         Bob = new GameObject("Bob");
         Bob.transform.position = new Vector3(0f, -4f, 0f);
-        Pendulum.scale = 1f;
-        Pendulum.ball = Bob;
+        pendulum.scale = 1f;
+        pendulum.ball = Bob;
         Bob.AddComponent<MOVEMENT>().bob = Bob;
         Rope = new GameObject("Rope").AddComponent<PendulumLine>();
         Rope.bob = Bob;

@@ -119,7 +119,7 @@ public class SPH : MonoBehaviour
 		vtp = (Setparam.InitialAngle1 + Setparam.InitialAngle2) / 2f;
 		this.line = this.line.GetComponent<LineRenderer>();
 		this.line.useWorldSpace = true;
-		// positionCount is reset to 1 right after; ChangePosition grows it as particles appear.
+		// positionCount is reset to 1 right after; ChangePosition sets it to the points it draws.
 		this.line.positionCount = amount;
 		this.line.widthMultiplier = 0.8f;
 		this.line.positionCount = 1;
@@ -174,11 +174,10 @@ public class SPH : MonoBehaviour
 		int temp_temp = 0;
 		// Once the trail is longer than VIS, each frame removes one more particle from the front;
 		// destroyed slots are skipped afterwards.
-		if (temp1 > VIS && temp < temp1)
+		if (temp1 > VIS && temp < counter)
 		{
 
 			temp += 1;
-			temp_temp = temp;
 			for (int i = 0; i < temp; i++)
 			{
 				Destroy(particles[i].instance);
@@ -210,6 +209,7 @@ public class SPH : MonoBehaviour
 
 			}
 		}
+		this.line.positionCount = temp_temp;
 		// temp1 holds how many points the trail drew this frame, for the trim test on the next
 		// frame.
 		temp1 = temp_temp;
@@ -254,6 +254,10 @@ public class SPH : MonoBehaviour
 
 		for (int i = 0; i < counter; i++)
 		{
+			if (particles[i].instance == null)
+			{
+				continue;
+			}
 			for (int j = 0; j < colliders.Length; j++)
 
 			{
@@ -273,13 +277,17 @@ public class SPH : MonoBehaviour
 		float wPoly6;
 		for (int i = 0; i < counter; ++i)
 		{
+			if (particles[i].instance == null)
+			{
+				continue;
+			}
 			particles[i].density = 0.0f;
 			for (int j = 0; j < counter; ++j)
 			{
 				Vector3 diff = particles[j].position - particles[i].position;
 				float distSqr = diff.sqrMagnitude;
 
-				if (distSqr < parameters[particles[i].parameterID].SmoothingRadiusSquared)
+				if (particles[j].instance != null && distSqr < parameters[particles[i].parameterID].SmoothingRadiusSquared)
 				{
 					// Poly6 kernel constant 315/(64 pi h^9), times particle mass; the loop
 					// includes the particle itself, so density is never zero after the first step.
@@ -299,12 +307,16 @@ public class SPH : MonoBehaviour
 	{
 		for (int i = 0; i < counter; ++i)
 		{
+			if (particles[i].instance == null)
+			{
+				continue;
+			}
 			Vector3 forcePressure = Vector3.zero;
 			Vector3 forceViscosity = Vector3.zero;
 			Vector3 forceGravity;
 			for (int j = 0; j < counter; ++j)
 			{
-				if (i == j)
+				if (i == j || particles[j].instance == null)
 				{
 					continue;
 				}

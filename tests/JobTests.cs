@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -156,7 +157,36 @@ public class JobTests
     {
         Start("particleViscosity " + mode);
         Run("frames 30");
-        Assert.Equal(kept, Scenes.Particles(Scenes.Spawners[0]).Count);
+        SPH first = Scenes.Spawners[0];
+        Assert.Equal(kept, Scenes.Particles(first).Count);
+        Vector3 trimmed = Simulated(first, 0);
+        // Past the 40th frame none is spawned: the trail keeps its length and draws only the live ones,
+        // and the trimmed ones are no longer moved.
+        Run("frames 30");
+        List<GameObject> particles = Scenes.Particles(first);
+        Assert.Equal(kept - 1, particles.Count);
+        Assert.Equal(particles.Select(p => p.transform.position), Enumerable.Range(0, first.line.positionCount).Select(first.line.GetPosition));
+        Assert.Equal(trimmed, Simulated(first, 0));
+    }
+
+    [Fact]
+    public void TrimmedParticlesNoLongerActOnTheLiveOnes()
+    {
+        // The modes differ only in where trimming begins, so the newest particle can move
+        // differently only if the trimmed ones leave the simulation.
+        Start("particleViscosity high");
+        Run("frames 20");
+        Vector3 newest = Scenes.Particles(Scenes.Spawners[0]).Last().transform.position;
+        Scenes.Open();
+        Start("particleViscosity low");
+        Run("frames 20");
+        Assert.NotEqual(newest, Scenes.Particles(Scenes.Spawners[0]).Last().transform.position);
+    }
+
+    static Vector3 Simulated(SPH spawner, int index)
+    {
+        object particle = ((Array)typeof(SPH).GetField("particles", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(spawner)).GetValue(index);
+        return (Vector3)particle.GetType().GetField("position").GetValue(particle);
     }
 
     [Fact]
@@ -178,7 +208,7 @@ public class JobTests
         SPH first = Scenes.Spawners[0];
         List<GameObject> particles = Scenes.Particles(first);
         Assert.InRange(particles.Count, 1, 69);
-        Assert.Equal(particles.Select(p => p.transform.position), Enumerable.Range(0, particles.Count).Select(first.line.GetPosition));
+        Assert.Equal(particles.Select(p => p.transform.position), Enumerable.Range(0, first.line.positionCount).Select(first.line.GetPosition));
     }
 
     [Fact]

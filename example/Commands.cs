@@ -99,7 +99,7 @@ public static class Commands
         {
             LineRenderer trail = spawner.line;
             Console.WriteLine(spawner.gameObject.tag + " colour " + trail.sharedMaterial.GetColor("_Color") + " particles " + Scenes.Particles(spawner).Count
-                + " trail " + trail.positionCount + " points, last " + trail.GetPosition(trail.positionCount - 1));
+                + " trail " + trail.positionCount + " points" + (trail.positionCount > 0 ? ", last " + trail.GetPosition(trail.positionCount - 1) : ""));
         }
         Console.WriteLine("camera " + Scenes.Camera.transform.position + " angles " + Scenes.Camera.transform.eulerAngles);
         Console.WriteLine("timeScale " + Time.timeScale + " paused " + PauseGame.GamePaused);

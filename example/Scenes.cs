@@ -87,7 +87,10 @@ public static class Scenes
         return spawner;
     }
 
-    static FieldInfo Field(object owner, string name)
+    /// <summary>
+    /// A field of a script, private or not, as the scene files set them.
+    /// </summary>
+    public static FieldInfo Field(object owner, string name)
     {
         return owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
     }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -185,8 +184,8 @@ public class JobTests
 
     static Vector3 Simulated(SPH spawner, int index)
     {
-        object particle = ((Array)typeof(SPH).GetField("particles", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(spawner)).GetValue(index);
-        return (Vector3)particle.GetType().GetField("position").GetValue(particle);
+        object particle = ((Array)Scenes.Field(spawner, "particles").GetValue(spawner)).GetValue(index);
+        return (Vector3)Scenes.Field(particle, "position").GetValue(particle);
     }
 
     [Fact]

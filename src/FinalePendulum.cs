@@ -18,7 +18,7 @@ public class FinalePendulum : MonoBehaviour
     public float[] state = new float[4];
     private float[] point = new float[3];
     public GameObject ball;
-    private Vector3 res;
+    private Vector3 bobPosition;
     public float scale;
     public float friction;
     // Start is called before the first frame update
@@ -44,33 +44,33 @@ public class FinalePendulum : MonoBehaviour
 
             point = Move(state[2], state[3]);
 
-            res.x = point[0];
-            res.y = point[1];
-            res.z = point[2];
+            bobPosition.x = point[0];
+            bobPosition.y = point[1];
+            bobPosition.z = point[2];
 
-            ball.transform.position = res;
+            ball.transform.position = bobPosition;
 
-            float[] app = RK4(state, dt);
-            state = AppendArrays(state, app);
+            float[] increment = RK4(state, dt);
+            state = AddArrays(state, increment);
         }
-        mass_vanshing();
+        mass_vanishing();
     }
 
     float[] G(float[] y)
     {
-        float a, b, c, d;
-        a = y[0]; b = y[1]; c = y[2]; d = y[3];
+        float dtheta, dphi, theta;
+        dtheta = y[0]; dphi = y[1]; theta = y[2];
 
-        float t2, t3;
+        float ddtheta, ddphi;
         // Angular acceleration of theta, with friction proportional to the rate and scaled by 1/m.
-        t2 = (Mathf.Pow(b, 2) * Mathf.Cos(c) * Mathf.Sin(c)) - (g / l * Mathf.Sin(c)) - ((friction / m) * a); // fx
+        ddtheta = (Mathf.Pow(dphi, 2) * Mathf.Cos(theta) * Mathf.Sin(theta)) - (g / l * Mathf.Sin(theta)) - ((friction / m) * dtheta); // fx
         // Divides by tan(theta), so theta at zero or a multiple of pi gives an infinite or NaN
         // rate.
-        t3 = (-2 * a * b / Mathf.Tan(c)) - ((friction / m) * b); // fy
+        ddphi = (-2 * dtheta * dphi / Mathf.Tan(theta)) - ((friction / m) * dphi); // fy
 
         // Derivative of the state: the two accelerations, then the two current rates as the angle
         // derivatives.
-        return new float[] { t2, t3, a, b };
+        return new float[] { ddtheta, ddphi, dtheta, dphi };
     }
 
     /// <summary>
@@ -80,42 +80,42 @@ public class FinalePendulum : MonoBehaviour
     float[] RK4(float[] y, float dt)
     {
         float[] k1 = G(y);
-        float[] X1 = Multiblication(k1, 0.5f);
-        X1 = Multiblication(X1, dt);
-        float[] Y1 = AppendArrays(X1, y);
+        float[] X1 = Multiplication(k1, 0.5f);
+        X1 = Multiplication(X1, dt);
+        float[] Y1 = AddArrays(X1, y);
         float[] k2 = G(Y1);
 
-        float[] X2 = Multiblication(k2, 0.5f);
-        X2 = Multiblication(X2, dt);
-        float[] Y2 = AppendArrays(X2, y);
+        float[] X2 = Multiplication(k2, 0.5f);
+        X2 = Multiplication(X2, dt);
+        float[] Y2 = AddArrays(X2, y);
         float[] k3 = G(Y2);
 
-        float[] X3 = Multiblication(k3, dt);
-        float[] Y3 = AppendArrays(X3, y);
+        float[] X3 = Multiplication(k3, dt);
+        float[] Y3 = AddArrays(X3, y);
         float[] k4 = G(Y3);
 
-        X2 = Multiblication(k2, 2);
-        X3 = Multiblication(k3, 2);
+        X2 = Multiplication(k2, 2);
+        X3 = Multiplication(k3, 2);
 
-        float[] temp = AppendArrays(k1, X2);
-        temp = AppendArrays(temp, X3);
-        temp = AppendArrays(temp, k4);
+        float[] sum = AddArrays(k1, X2);
+        sum = AddArrays(sum, X3);
+        sum = AddArrays(sum, k4);
 
-        temp = Multiblication(temp, dt);
-        return Multiblication(temp, 0.166666f);
+        sum = Multiplication(sum, dt);
+        return Multiplication(sum, 0.166666f);
     }
 
     /// <summary>
     /// Spherical to Cartesian with the pivot at the origin; y is negative so theta of zero hangs
     /// straight down.
     /// </summary>
-    float[] Move(float theta, float phy)
+    float[] Move(float theta, float phi)
     {
         float[] result = new float[3];
         float x, y, z;
-        x = scale * l * Mathf.Sin(theta) * Mathf.Cos(phy);
+        x = scale * l * Mathf.Sin(theta) * Mathf.Cos(phi);
         y = -scale * l * Mathf.Cos(theta);
-        z = -scale * l * Mathf.Sin(theta) * Mathf.Sin(phy);
+        z = -scale * l * Mathf.Sin(theta) * Mathf.Sin(phi);
 
         result[0] = x;
         result[1] = y;
@@ -126,7 +126,7 @@ public class FinalePendulum : MonoBehaviour
     /// <summary>
     /// Output is always length 4, so input longer than 4 throws and shorter leaves trailing zeros.
     /// </summary>
-    float[] Multiblication(float[] x, float y)
+    float[] Multiplication(float[] x, float y)
     {
         float[] r = new float[4];
         for (int i = 0; i < x.Length; ++i)
@@ -136,7 +136,7 @@ public class FinalePendulum : MonoBehaviour
         return r;
     }
 
-    float[] AppendArrays(float[] x, float[] y)
+    float[] AddArrays(float[] x, float[] y)
     {
         float[] r = new float[4];
         for (int i = 0; i < x.Length; ++i)
@@ -150,7 +150,7 @@ public class FinalePendulum : MonoBehaviour
     /// Drops m by 0.001 until it is no longer above 2, so any mass over 2 becomes about 2 after the
     /// first fixed step.
     /// </summary>
-    void mass_vanshing()
+    void mass_vanishing()
     {
         while (m > 2)
         {

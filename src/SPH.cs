@@ -6,12 +6,11 @@ using UnityEngine;
 public class SPH : MonoBehaviour
 {
 
-	private Vector3 stop = new Vector3(2.0f, 2.0f, 2.0f);
 	[SerializeField]
 	private int amount = 250;
 	private const float gas = 2000.0f;
-	private int temp1;
-	private int temp;
+	private int trailLength;
+	private int trimmed;
 	[SerializeField]
 	public float[] scaleFactors = new float[3];
 
@@ -56,12 +55,12 @@ public class SPH : MonoBehaviour
 		public int parameterID;
 		public GameObject instance;
 
-		public void Init(Vector3 po, int pa, GameObject gaob, Vector3 v0, float v0Boost)
+		public void Init(Vector3 position, int parameterID, GameObject instance, Vector3 v0, float v0Boost)
 		{
-			instance = gaob;
-			position = po;
+			this.instance = instance;
+			this.position = position;
 			velocity = (v0)*v0Boost;
-			parameterID = pa;
+			this.parameterID = parameterID;
 			forcePhysic = Vector3.zero;
 			forceHeading = Vector3.zero;
 			density = 0f;
@@ -105,18 +104,18 @@ public class SPH : MonoBehaviour
 		parameters[parameterID].particleViscosity = 0.1f;
 		if (Setparam.viscosityMode == "high")
 		{
-			// VIS is the trail length above which the oldest particles begin to be removed;
+			// trimLength is the trail length above which the oldest particles begin to be removed;
 			// example with amount 250: 62.5 for high, 100 otherwise.
-			VIS = amount / 4;
+			trimLength = amount / 4;
 		}
 		else
 		{
-			VIS = amount / 2.5f;
+			trimLength = amount / 2.5f;
 		}
 		parameters[parameterID].particleDrag = Setparam.DragValue;
 		v0Boost = Setparam.initialBoost;
 		// The average of the first two initial angles is added to every particle's launch boost.
-		vtp = (Setparam.InitialAngle1 + Setparam.InitialAngle2) / 2f;
+		angleBoost = (Setparam.InitialAngle1 + Setparam.InitialAngle2) / 2f;
 		this.line = this.line.GetComponent<LineRenderer>();
 		this.line.useWorldSpace = true;
 		// positionCount is reset to 1 right after; ChangePosition sets it to the points it draws.
@@ -146,39 +145,37 @@ public class SPH : MonoBehaviour
 	}
 
 
-	private float vtp;
-	private float VIS;
+	private float angleBoost;
+	private float trimLength;
 
 	private void Spawn()
 	{
-		float BPX = parameters[parameterID].ball.transform.position.x;
-		float BPy = parameters[parameterID].ball.transform.position.y;
-		float BPz = parameters[parameterID].ball.transform.position.z;
+		float ballX = parameters[parameterID].ball.transform.position.x;
+		float ballY = parameters[parameterID].ball.transform.position.y;
+		float ballZ = parameters[parameterID].ball.transform.position.z;
 
 		GameObject paint = Instantiate(paintParticle);
 		paint.transform.localScale = Vector3.one * parameters[parameterID].ParticleRadius;
-		paint.transform.position = new Vector3(BPX, BPy, BPz);
+		paint.transform.position = new Vector3(ballX, ballY, ballZ);
 		paint.name = "char" + counter.ToString();
 
-		Vector3 vg;
-		vg = new Vector3();
-		vg = parameters[parameterID].ball.transform.position;
-		vg.x *= scaleFactors[0];
-		vg.y *= scaleFactors[1];
-		vg.z *= scaleFactors[2];
+		Vector3 launchVelocity = parameters[parameterID].ball.transform.position;
+		launchVelocity.x *= scaleFactors[0];
+		launchVelocity.y *= scaleFactors[1];
+		launchVelocity.z *= scaleFactors[2];
 		// Launch velocity is the ball position scaled per axis, times the boost.
-		particles[counter].Init(new Vector3(BPX, BPy, BPz), parameterID, paint, vg, v0Boost + vtp);
+		particles[counter].Init(new Vector3(ballX, ballY, ballZ), parameterID, paint, launchVelocity, v0Boost + angleBoost);
 	}
 	private void ChangePosition()
 	{
-		int temp_temp = 0;
-		// Once the trail is longer than VIS, each frame removes one more particle from the front;
+		int drawn = 0;
+		// Once the trail is longer than trimLength, each frame removes one more particle from the front;
 		// destroyed slots are skipped afterwards.
-		if (temp1 > VIS && temp < counter)
+		if (trailLength > trimLength && trimmed < counter)
 		{
 
-			temp += 1;
-			for (int i = 0; i < temp; i++)
+			trimmed += 1;
+			for (int i = 0; i < trimmed; i++)
 			{
 				Destroy(particles[i].instance);
 			}
@@ -186,7 +183,7 @@ public class SPH : MonoBehaviour
 		}
 		// Particles below y of -20 are destroyed and leave the trail; a destroyed particle has a
 		// null instance and is skipped from then on.
-		for (int i = temp; i < counter; i++)
+		for (int i = trimmed; i < counter; i++)
 		{
 			if (particles[i].instance != null)
 			{
@@ -199,20 +196,20 @@ public class SPH : MonoBehaviour
 					particles[i].instance.transform.position = particles[i].position;
 					// Grows the line one point at a time so SetPosition never indexes past
 					// positionCount.
-					if (this.line.positionCount <= temp_temp)
+					if (this.line.positionCount <= drawn)
 					{
 						this.line.positionCount += 1;
 					}
-					this.line.SetPosition(temp_temp, particles[i].position);
-					temp_temp += 1;
+					this.line.SetPosition(drawn, particles[i].position);
+					drawn += 1;
 				}
 
 			}
 		}
-		this.line.positionCount = temp_temp;
-		// temp1 holds how many points the trail drew this frame, for the trim test on the next
+		this.line.positionCount = drawn;
+		// trailLength holds how many points the trail drew this frame, for the trim test on the next
 		// frame.
-		temp1 = temp_temp;
+		trailLength = drawn;
 	}
 
 	/// <summary>
@@ -233,11 +230,11 @@ public class SPH : MonoBehaviour
 	{
 		// The normal part is reflected and halved by BOUND_DAMPING; the tangent parts are scaled
 		// by drag.
-		Vector3 distance = Vector3.Dot(velocity, penetrationNormal) * penetrationNormal * BOUND_DAMPING +
+		Vector3 damped = Vector3.Dot(velocity, penetrationNormal) * penetrationNormal * BOUND_DAMPING +
 			Vector3.Dot(velocity, collider.right) * collider.right * drag + Vector3.Dot(velocity, collider.up) * collider.up * drag;
 		// Vertical world speed after a bounce is cut to a quarter.
-		distance = Vector3.Dot(distance, Vector3.forward) * Vector3.forward + Vector3.Dot(distance, Vector3.right) * Vector3.right + Vector3.Dot(distance, Vector3.up) * Vector3.up * 0.25f;
-		return distance;
+		damped = Vector3.Dot(damped, Vector3.forward) * Vector3.forward + Vector3.Dot(damped, Vector3.right) * Vector3.right + Vector3.Dot(damped, Vector3.up) * Vector3.up * 0.25f;
+		return damped;
 	}
 
 	private void ComputeColliders()

@@ -7,9 +7,9 @@ using UnityEngine;
 public class MOVEMENT : MonoBehaviour
 {
     public GameObject bob;
-    private Vector3 positions;
-    private Vector3 result;
-    private Quaternion res;
+    private Vector3 position;
+    private Vector3 angles;
+    private Quaternion rotation;
 
     void Start()
     {
@@ -18,26 +18,26 @@ public class MOVEMENT : MonoBehaviour
 
     void FixedUpdate()
     {
-        positions = bob.transform.position;
-        if (positions.z == 0.0f)
+        position = bob.transform.position;
+        if (position.z == 0.0f)
         {
-            result.x = 0f;
+            angles.x = 0f;
         }
         else
         {
             // Example: z of 2 gives -(-(2) * 22.5 + 90) = -45 degrees.
-            result.x = - (-(4f - positions.z) * 22.5f + 90f);
+            angles.x = - (-(4f - position.z) * 22.5f + 90f);
         }
-        result.y = 0.0f;
-        if (positions.x == 0.0f)
+        angles.y = 0.0f;
+        if (position.x == 0.0f)
         {
-            result.z = 0f;
+            angles.z = 0f;
         }
         else
         {
-            result.z = -((4f - positions.x) * 22.5f + 90f);
+            angles.z = -((4f - position.x) * 22.5f + 90f);
         }
-        res.eulerAngles = result;
-        bob.transform.rotation = res;
+        rotation.eulerAngles = angles;
+        bob.transform.rotation = rotation;
     }
 }

@@ -10,7 +10,7 @@ public class PendulumLine : MonoBehaviour
 	public Material lineMaterial;
 	public GameObject bob;
 	private LineRenderer lineRenderer;
-	private Vector3 i;
+	private Vector3 pivot;
 
 	private void Start()
 	{
@@ -19,13 +19,13 @@ public class PendulumLine : MonoBehaviour
 		lineRenderer.startWidth = 0.2f;
 		lineRenderer.endWidth = 0.2f;
 		lineRenderer.material = lineMaterial;
-		i = new Vector3(0f, 0f, 0f);
+		pivot = Vector3.zero;
 	}
 
 	// Update is called once per frame
 	void Update()
 	{
 		lineRenderer.SetPosition(0, bob.transform.position);
-		lineRenderer.SetPosition(1, i);
+		lineRenderer.SetPosition(1, pivot);
 	}
 }

@@ -12,18 +12,18 @@ public class CameraFlyController : MonoBehaviour
     private float camSens = 0.1f; //How sensitive it with mouse
     private Vector3 lastMouse = new Vector3(-13.85f, 8.55f, -13.09f);
     private float totalRun = 1.0f;
-    private bool E;
+    private bool flying;
 
     void Update()
     {
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            if (E)
-            { E = false; }
+            if (flying)
+            { flying = false; }
             else
-            { E = true; }
+            { flying = true; }
         }
-        if (E)
+        if (flying)
         {
             // Mouse delta since last frame; the first frame after turning on measures from the
             // previous stored value, which can jump the view.

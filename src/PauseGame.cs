@@ -10,7 +10,6 @@ public class PauseGame : MonoBehaviour
     public GameObject PauseMenu;
     public GameObject ContinueMenu;
     public int MenuScene;
-	private bool check = false;
 	public bool freeplay = false;
 	public GameObject ExtraMenu;
 	// Update is called once per frame

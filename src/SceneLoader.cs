@@ -3,13 +3,11 @@ using UnityEngine.SceneManagement;
 
 public class SceneLoader : MonoBehaviour
 {
-    Scene s;
-
     /// <summary>
-    /// s is a build index, not a name.
+    /// Loads by build index, not by name.
     /// </summary>
-    public void Load(int s)
+    public void Load(int buildIndex)
     {
-        SceneManager.LoadScene(s);
+        SceneManager.LoadScene(buildIndex);
     }
 }
